@@ -4,6 +4,31 @@ using System.Collections;
 using Soomla;
 using Soomla.Store;
 
+[System.Serializable]
+public class Level_Data
+{
+	public GameObject LevelObject;
+	public bool isTimeBased;
+	public int Objective;
+	public float LevelTime;
+	public string Instruction;
+}
+
+[System.Serializable]
+public class Game_Dialogues
+{
+	public GameObject Timer, GameExit, Instruction_Panel, LevelFailed, LevelComplete, FinalComplete, LoadingScreen;
+	public Text InstructionText, Timer_txt;
+}
+
+[System.Serializable]
+public class SFX_Objects
+{
+	public GameObject CoundDownSFX, Background_SFX;
+	public AudioSource FXAudioSource;
+	public AudioClip LevelCompleteSFX, LevelFailedSFX;
+}
+
 /// <summary>
 /// Runs one level: reads its settings from Levels, ticks a countdown and decides between win and
 /// loss.
