@@ -245,7 +245,7 @@ namespace UnityEngine
         {
             Vector3 d = target.position - position;
             double toDegrees = 180 / Math.PI;
-            eulerAngles = new Vector3((float)(-Math.Atan2(d.y, Math.Sqrt(d.x * d.x + d.z * d.z)) * toDegrees), (float)(Math.Atan2(d.x, d.z) * toDegrees), 0);
+            eulerAngles = new Vector3((float)(0 - Math.Atan2(d.y, Math.Sqrt(d.x * d.x + d.z * d.z)) * toDegrees), (float)(Math.Atan2(d.x, d.z) * toDegrees), 0);
         }
     }
 
