@@ -17,14 +17,15 @@ public class Controller : MonoBehaviour
     }
 
     /// <summary>
-    /// Stores the chosen level under "levelNo" and loads the scene at build index 2, which must be
-    /// the gameplay scene.
+    /// Stores the chosen level under "levelNo", hands it to the gameplay through GameManager and loads
+    /// the gameplay scene at build index 3.
     /// </summary>
     public void loadLevel(int levelNo)
     {
 
         PlayerPrefs.SetInt("levelNo", levelNo);
+        GameManager.Instance.CurrentLevel = levelNo;
 
-        SceneManager.LoadScene(2);
+        SceneManager.LoadScene(3);
     }
 }

@@ -117,6 +117,8 @@ public class LevelManager : MonoBehaviour
 		// Example: LevelTime 75 gives Minutes 1 and Seconds 15.
 		int Minutes = (int)LevelTime/60;
 		int Seconds = (int)LevelTime%60;
+		if(isTimerEnabled)
+			Game_Elements.Timer_txt.text = Minutes.ToString("00") + ":" + Seconds.ToString("00");
 		if((LevelTime <=15) && (LevelTime >0))
 		{
 			Game_Elements.Timer_txt.color = Color.red;

@@ -80,6 +80,10 @@ public class RatingDialog : MonoBehaviour
 	
 	public void SendMail()
 	{
+		string email = "support@example.com";
+		string subject = MyEscapeURL("Game feedback");
+		string body = MyEscapeURL("Please tell us how we can make the game better.");
+		Application.OpenURL("mailto:" + email + "?subject=" + subject + "&body=" + body);
 	}
 	
 	private string MyEscapeURL (string url)

@@ -27,6 +27,8 @@ public class SoomlaManager : MonoBehaviour
 	void Start()
 	{
 		Debug.Log("Initialize Soomla Foo Purchase Items No-" + inAppItem.Length);
+		StoreEvents.OnStoreControllerInitialized += OnStoreControllerInitialized;
+		StoreEvents.OnUnexpectedErrorInStore += OnUnexpectedErrorInStore;
         SoomlaStore.Initialize(new SoomlaCore(inAppItem));
 
 		StoreEvents.OnMarketPurchaseStarted += OnMarketPurchaseStarted;
