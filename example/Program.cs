@@ -43,7 +43,7 @@ public static class Program
                 return;
             case "key":
                 Engine.key = Enum.Parse<KeyCode>(w[1], true);
-                Engine.Frame();
+                Engine.Run(.1f);
                 Engine.key = null;
                 break;
             case "enter":

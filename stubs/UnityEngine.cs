@@ -19,6 +19,7 @@ namespace UnityEngine
         internal static int loaded = -1, pending = -1;
         internal static AsyncOperation loading;
         public static KeyCode? key;
+        internal static KeyCode? held;
         public static bool quit;
 
         public static void Scene(int buildIndex, Action build) => builders[buildIndex] = build;
@@ -55,21 +56,22 @@ namespace UnityEngine
                 else loading.progress = Math.Min(.9f, loading.progress + .1f);
             }
             Time.time += Time.timeScale / 60f;
+            held = key;
         }
 
         static void Load()
         {
             loaded = pending;
             pending = -1;
-            foreach (GameObject g in objects) g.destroyed = true;
-            objects.Clear();
-            coroutines.Clear();
-            invokes.Clear();
+            foreach (GameObject g in objects.Where(g => g.transform.parent == null && !g.kept).ToList()) Object.Gone(g);
+            coroutines.RemoveAll(c => !Alive(c.owner));
+            invokes.RemoveAll(r => !Alive(r.owner));
             loading = null;
+            int kept = objects.Count;
             building = true;
             builders[loaded]();
             building = false;
-            foreach (GameObject g in objects.Where(g => g.transform.parent == null).ToList()) Wake(g);
+            foreach (GameObject g in objects.Skip(kept).Where(g => g.transform.parent == null).ToList()) Wake(g);
         }
 
         static bool Alive(MonoBehaviour b) => !b.destroyed && !b.gameObject.destroyed;
@@ -151,10 +153,14 @@ namespace UnityEngine
             }
         }
 
-        static void Gone(GameObject g)
+        /// <summary>A root object and its children survive scene loads.</summary>
+        public static void DontDestroyOnLoad(GameObject target) => target.kept = true;
+
+        internal static void Gone(GameObject g)
         {
             g.destroyed = true;
             Engine.objects.Remove(g);
+            foreach (MonoBehaviour b in g.components.OfType<MonoBehaviour>().Where(b => b.awoken)) Engine.Call(b, "OnDestroy");
             foreach (Transform child in g.transform.children) Gone(child.gameObject);
         }
 
@@ -165,6 +171,7 @@ namespace UnityEngine
     public sealed class GameObject : Object
     {
         public string tag = "Untagged";
+        internal bool kept;
         public readonly Transform transform;
         internal readonly List<Component> components = new List<Component>();
 
@@ -368,6 +375,7 @@ namespace UnityEngine
     public static class Input
     {
         public static bool GetKey(KeyCode key) => Engine.key == key;
+        public static bool GetKeyDown(KeyCode key) => Engine.key == key && Engine.held != key;
     }
 
     public static class Random
