@@ -209,7 +209,9 @@ public class GamePlayController : MonoBehaviour
     {
         yield return new WaitForSeconds(4);
 
-        GameManager.Instance.GameStatus = "Success";
+        // A level lost meanwhile, as by a broken chain, stays lost.
+        if (GameManager.Instance.GameStatus != "Loose")
+            GameManager.Instance.GameStatus = "Success";
         circularLoading.SetActive(false);
     }
 }

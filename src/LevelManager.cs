@@ -111,15 +111,15 @@ public class LevelManager : MonoBehaviour
 	
 	void GameTimer()
 	{
-		// Counting stops once the level is lost or every objective is met.
-		if((LevelTime >= 0) &&(GameManager.Instance.GameStatus != "Loose") &&(Objectives >0))
+		// Counting stops once the level is won or lost or every objective is met.
+		if((LevelTime >= 0) &&(GameManager.Instance.GameStatus == null) &&(Objectives >0))
 			LevelTime -=1;
 		// Example: LevelTime 75 gives Minutes 1 and Seconds 15.
 		int Minutes = (int)LevelTime/60;
 		int Seconds = (int)LevelTime%60;
 		if(isTimerEnabled)
 			Game_Elements.Timer_txt.text = Minutes.ToString("00") + ":" + Seconds.ToString("00");
-		if((LevelTime <=15) && (LevelTime >0))
+		if((LevelTime <=15) && (LevelTime >0) && (GameManager.Instance.GameStatus == null))
 		{
 			Game_Elements.Timer_txt.color = Color.red;
 			SFX_Elements.CoundDownSFX.SetActive(true);
@@ -134,7 +134,8 @@ public class LevelManager : MonoBehaviour
 		}
 		else if(GameManager.Instance.GameStatus == "Loose" && check)
 		{
-			// check limits these branches to one OnLevelCheck call per scene load.
+			// check, which OnLevelCheck also clears, limits these branches to one OnLevelCheck call per
+			// scene load.
 			check=false;
 			OnLevelCheck();
 		}
@@ -150,6 +151,7 @@ public class LevelManager : MonoBehaviour
 		// Objectives at or below 0 counts as a win even when GameStatus is unset.
 		if((Objectives <= 0) || (GameManager.Instance.GameStatus == "Success"))
 		{
+			check = false;
             SFX_Elements.Background_SFX.SetActive(false);
             // Every AudioSource is disabled, then FXAudioSource is re-enabled so the result sound
             // can still play.
@@ -159,6 +161,7 @@ public class LevelManager : MonoBehaviour
 		}
 		else if(GameManager.Instance.GameStatus == "Loose")
 		{
+			check = false;
             SFX_Elements.Background_SFX.SetActive(false);
             StopAllSounds();
 			SFX_Elements.FXAudioSource.PlayOneShot(SFX_Elements.LevelFailedSFX);

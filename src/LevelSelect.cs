@@ -45,7 +45,7 @@ public class LevelSelect : MonoBehaviour
 	{
         if (Application.platform == RuntimePlatform.Android)
 		{
-			if (Input.GetKey(KeyCode.Escape))
+			if (Input.GetKeyDown(KeyCode.Escape))
 			{
 				Application.LoadLevel(1);
 			}
@@ -94,6 +94,8 @@ public class LevelSelect : MonoBehaviour
 	{
 		async = Application.LoadLevelAsync(3);
 		Load_Screen.SetActive(true);
+		// Kept through the load, as the scene change would end this coroutine; removed once done.
+		DontDestroyOnLoad(gameObject);
         yield return async;
         ConsoliAds.Instance.HideBanner();
         ConsoliAds.Instance.hideAds = false;
@@ -104,6 +106,7 @@ public class LevelSelect : MonoBehaviour
             ConsoliAds.Instance.ShowInterstitial(1);
             ConsoliAds.Instance.LogScreen("SelectionScreen");
         }
+		Destroy(gameObject);
 	}
 
 	public void BackBtn()

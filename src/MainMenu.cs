@@ -34,7 +34,7 @@ public class MainMenu : MonoBehaviour
     {
         if (Application.platform == RuntimePlatform.Android)
 		{
-			if (Input.GetKey(KeyCode.Escape))
+			if (Input.GetKeyDown(KeyCode.Escape))
 			{
 				ExitDialog.SetActive(true);
 			}

@@ -42,6 +42,17 @@ public class SoomlaManager : MonoBehaviour
 		// Called when an item is successfully purchased
 		StoreEvents.OnItemPurchased += OnItemPurchased;
 	}
+
+	// The store's events are static, so a destroyed manager's handlers are taken off them.
+	void OnDestroy()
+	{
+		StoreEvents.OnStoreControllerInitialized -= OnStoreControllerInitialized;
+		StoreEvents.OnUnexpectedErrorInStore -= OnUnexpectedErrorInStore;
+		StoreEvents.OnMarketPurchaseStarted -= OnMarketPurchaseStarted;
+		StoreEvents.OnMarketPurchase -= OnMarketPurchase;
+		StoreEvents.OnItemPurchaseStarted -= OnItemPurchaseStarted;
+		StoreEvents.OnItemPurchased -= OnItemPurchased;
+	}
 	
 	public void OnMarketPurchaseStarted(PurchasableVirtualItem pvi)
 	{

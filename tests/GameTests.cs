@@ -47,6 +47,8 @@ public class GameTests
         if (hideInstruction) Play("click LevelManager HideInstruction");
     }
 
+    int Times(string line) => log.ToString().Split(line).Length - 1;
+
     static T Of<T>(string nameOrTag) where T : Component => (GameObject.Find(nameOrTag) ?? GameObject.FindWithTag(nameOrTag)).GetComponent<T>();
 
     [Fact]
@@ -189,6 +191,8 @@ public class GameTests
         Play("wait 0.5");
         Assert.Equal(3, Application.loadedLevel);
         Assert.True(Shown("Level3"));
+        Assert.Contains("Ads: LogScreen SelectionScreen", log.ToString());
+        Assert.False(Shown("LevelSelect"));
     }
 
     [Fact]
@@ -226,6 +230,18 @@ public class GameTests
         Assert.Equal(Color.red, Of<Text>("TimerText").color);
         Assert.True(Shown("CountDownSFX"));
         Play("wait 20");
+        Assert.True(Shown("LevelFailed"));
+        Assert.Equal(1, Times("PlayOneShot: LevelFailed"));
+    }
+
+    [Fact]
+    public void Win_or_loss_in_the_last_fifteen_seconds_stands()
+    {
+        Level(2);
+        Play("wait 54", "enter PlayerCar PlayerParking", "wait 8");
+        Assert.True(Shown("LevelComplete") && !Shown("LevelFailed"));
+        Level(2);
+        Play("wait 48", "break Link2", "wait 12");
         Assert.True(Shown("LevelFailed"));
     }
 
@@ -295,6 +311,7 @@ public class GameTests
         Level(1);
         Play("enter Enemy Checkpoint", "wait 8");
         Assert.True(Shown("LevelFailed"));
+        Assert.Equal(1, Times("PlayOneShot: LevelFailed"));
     }
 
     [Fact]
@@ -333,6 +350,7 @@ public class GameTests
         Assert.True(Shown("ExitDialog"));
         Play("click MainMenu PlayBtn", "key escape");
         Assert.Equal(1, Application.loadedLevel);
+        Assert.False(Shown("ExitDialog"));
         Level(1);
         Play("key escape");
         Assert.True(Shown("GameExit"));
