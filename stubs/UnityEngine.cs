@@ -64,8 +64,6 @@ namespace UnityEngine
             loaded = pending;
             pending = -1;
             foreach (GameObject g in objects.Where(g => g.transform.parent == null && !g.kept).ToList()) Object.Gone(g);
-            coroutines.RemoveAll(c => !Alive(c.owner));
-            invokes.RemoveAll(r => !Alive(r.owner));
             loading = null;
             int kept = objects.Count;
             building = true;
