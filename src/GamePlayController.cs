@@ -22,8 +22,8 @@ public class GamePlayController : MonoBehaviour
     public GameObject chainPrefab;
     public GameObject playerChainJoint;
     public GameObject aiCarChainJoint;
-    HingeJoint[] chainCount;
-    int chainLenghtCount;
+    HingeJoint[] chainJoints;
+    int chainJointCount;
     Coroutine coroutine;
     Coroutine finishCoroutine;
     public GameObject[] waypoints;
@@ -134,8 +134,8 @@ public class GamePlayController : MonoBehaviour
         aiCarChainJoint.transform.parent = AICar.transform;
 
         // The starting joint count is the baseline; fewer joints later means a link broke.
-        chainCount = chain.GetComponentsInChildren<HingeJoint>();
-       chainLenghtCount = chainCount.Length;
+        chainJoints = chain.GetComponentsInChildren<HingeJoint>();
+       chainJointCount = chainJoints.Length;
 
         StartCoroutine(CheckBrokenChain());
     }
@@ -144,8 +144,8 @@ public class GamePlayController : MonoBehaviour
     {
         // Polls every half second by restarting itself, so only one check is ever pending.
         yield return new WaitForSeconds(0.5f);
-        chainCount = chain.GetComponentsInChildren<HingeJoint>();
-        if (chainCount.Length< chainLenghtCount)
+        chainJoints = chain.GetComponentsInChildren<HingeJoint>();
+        if (chainJoints.Length< chainJointCount)
         {
             // Child index 1 of each car must exist, as the blast and fire effects are parented
             // there.
@@ -155,17 +155,17 @@ public class GamePlayController : MonoBehaviour
             AICar.transform.Rotate(0, 0, -20, Space.Self);
 
             audios.PlayOneShot(explodeSound, 1f);
-            GameObject rocksExplosion = Instantiate(blastPrefab, playerCar.transform.GetChild(1).transform);
+            Instantiate(blastPrefab, playerCar.transform.GetChild(1));
 
-            GameObject rocksExplosion1 = Instantiate(blastPrefab, AICar.transform.GetChild(1).transform);
+            Instantiate(blastPrefab, AICar.transform.GetChild(1));
 
-            GameObject fireExplosion = Instantiate(firePrefab, playerCar.transform.GetChild(1).transform);
+            Instantiate(firePrefab, playerCar.transform.GetChild(1));
 
-            GameObject fireExplosion1 = Instantiate(firePrefab, AICar.transform.GetChild(1).transform);
+            Instantiate(firePrefab, AICar.transform.GetChild(1));
 
             GameManager.Instance.GameStatus = "Loose";
              // Slows the game to 30% speed for the crash; the timescale is not restored here.
-             Time.timeScale = .3f; ;
+             Time.timeScale = .3f;
             yield break;
         }
         else
@@ -187,7 +187,7 @@ public class GamePlayController : MonoBehaviour
             circularLoading.SetActive(true);
             if (finishCoroutine == null)
             {
-                finishCoroutine = StartCoroutine(CheckTimeToFinisheD());
+                finishCoroutine = StartCoroutine(CheckTimeToFinish());
             }
 
         }
@@ -205,7 +205,7 @@ public class GamePlayController : MonoBehaviour
     /// Needs four seconds of scaled time; after a chain break slows time to 0.3, this takes about
     /// 13 real seconds.
     /// </summary>
-    IEnumerator CheckTimeToFinisheD()
+    IEnumerator CheckTimeToFinish()
     {
         yield return new WaitForSeconds(4);
 
