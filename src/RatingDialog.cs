@@ -19,38 +19,38 @@ public class RatingDialog : MonoBehaviour
 	// Use this for initialization
 	void Start ()
 	{	
-		HideDilaog();
+		HideDialog();
 		// The count persists between sessions and returns to 0 whenever the prompt appears.
-		int no = PlayerPrefs.GetInt(PREF_NO_OF_TIMES_PLAYED, 0) + 1;
+		int timesPlayed = PlayerPrefs.GetInt(PREF_NO_OF_TIMES_PLAYED, 0) + 1;
 		
-		PlayerPrefs.SetInt(PREF_NO_OF_TIMES_PLAYED, no);
+		PlayerPrefs.SetInt(PREF_NO_OF_TIMES_PLAYED, timesPlayed);
 		
 		// With no stored answer this counts as "later", so the first prompt comes on the 3rd
 		// visit. After "no" it comes every 6th, after "yes" every 10th.
-		if(PlayerPrefs.GetInt(PREF_RATING_RESPONSE, RATING_RESPONSE_LATER)==RATING_RESPONSE_RATEUS && no==10)
+		if(PlayerPrefs.GetInt(PREF_RATING_RESPONSE, RATING_RESPONSE_LATER)==RATING_RESPONSE_RATEUS && timesPlayed==10)
 		{
-			showDilaog();
+			ShowDialog();
 			PlayerPrefs.SetInt(PREF_NO_OF_TIMES_PLAYED, 0);
 		}
-		else if(PlayerPrefs.GetInt(PREF_RATING_RESPONSE, RATING_RESPONSE_LATER)==RATING_RESPONSE_LATER && no==3)
+		else if(PlayerPrefs.GetInt(PREF_RATING_RESPONSE, RATING_RESPONSE_LATER)==RATING_RESPONSE_LATER && timesPlayed==3)
 		{
-			showDilaog();
+			ShowDialog();
 			PlayerPrefs.SetInt(PREF_NO_OF_TIMES_PLAYED, 0);
 		}
-		else if(PlayerPrefs.GetInt(PREF_RATING_RESPONSE, RATING_RESPONSE_LATER)==RATING_RESPONSE_NO && no==6)
+		else if(PlayerPrefs.GetInt(PREF_RATING_RESPONSE, RATING_RESPONSE_LATER)==RATING_RESPONSE_NO && timesPlayed==6)
 		{
-			showDilaog();
+			ShowDialog();
 			PlayerPrefs.SetInt(PREF_NO_OF_TIMES_PLAYED, 0);
 		}
 	}
 	
 	
-	void showDilaog()
+	void ShowDialog()
 	{
 		RateUsDilog.SetActive(true);
 	}
 	
-	void HideDilaog()
+	void HideDialog()
 	{		
 		RateUsDilog.SetActive(false);
 	}
@@ -61,19 +61,19 @@ public class RatingDialog : MonoBehaviour
 		{
 		case "no":
 			PlayerPrefs.SetInt(PREF_RATING_RESPONSE, RATING_RESPONSE_NO);
-			HideDilaog();
+			HideDialog();
 			SendMail();
 			break;
 			
 		case "yes":
 			PlayerPrefs.SetInt(PREF_RATING_RESPONSE, RATING_RESPONSE_RATEUS);
 			Application.OpenURL ("https://play.google.com/store/apps/details?id=com.example.game");
-			HideDilaog();
+			HideDialog();
 			break;
 			
 		case "later":
 			PlayerPrefs.SetInt(PREF_RATING_RESPONSE, RATING_RESPONSE_LATER);
-			HideDilaog();
+			HideDialog();
 			break;
 		}
 	}
