@@ -17,12 +17,13 @@ public class Items
 }
 
 /// <summary>
-/// Registers the store assets and logs purchase events, adding each one to the running string s.
+/// Registers the store assets and logs purchase events, adding each one to the running string
+/// eventLog.
 /// </summary>
 public class SoomlaManager : MonoBehaviour
 {
 	public Items[] inAppItem;
-    string s="<nothing>";
+    string eventLog="<nothing>";
 	
 	void Start()
 	{
@@ -58,7 +59,7 @@ public class SoomlaManager : MonoBehaviour
 	{
 		Debug.Log("OnMarketPurchaseStarted: " + pvi.ItemId);
 		
-		s=s+"OnMarketPurchaseStarted: " + pvi.ItemId;
+		eventLog=eventLog+"OnMarketPurchaseStarted: " + pvi.ItemId;
 	}
 	
 	
@@ -66,7 +67,7 @@ public class SoomlaManager : MonoBehaviour
 	{
 		Debug.Log("OnItemPurchaseStarted: " + pvi.ItemId);
 		
-		s=s+"OnItemPurchaseStarted: " + pvi.ItemId;
+		eventLog=eventLog+"OnItemPurchaseStarted: " + pvi.ItemId;
 	}
 
   public void OnMarketPurchase(PurchasableVirtualItem pvi, string item, Dictionary<string, string> parameters)
@@ -85,26 +86,26 @@ public class SoomlaManager : MonoBehaviour
         {
             Debug.Log("Test Purchased Successfully !");
         }
-		s=s+"OnMarketPurchase: " + pvi.ItemId;
+		eventLog=eventLog+"OnMarketPurchase: " + pvi.ItemId;
 	}
 
 	public void OnItemPurchased(PurchasableVirtualItem pvi, string item)
 	{
 		Debug.Log("OnItemPurchased: " + pvi.ItemId);
 		
-      	s=s+"OnItemPurchased: " + pvi.ItemId;
+      	eventLog=eventLog+"OnItemPurchased: " + pvi.ItemId;
 	}
 
 	public void OnStoreControllerInitialized()
 	{
 		Debug.Log("OnStoreControllerInitialized");
-      	s+="OnStoreControllerInitialized";
+      	eventLog+="OnStoreControllerInitialized";
 	}
 
 	public void OnUnexpectedErrorInStore(string err)
 	{
 		Debug.Log("OnUnexpectedErrorInStore" + err);
-		s=s+"OnUnexpectedErrorInStore" + err;
+		eventLog=eventLog+"OnUnexpectedErrorInStore" + err;
 		
 	}
 }
