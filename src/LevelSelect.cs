@@ -19,7 +19,7 @@ public class LevelSelect : MonoBehaviour
 	public bool Locked;
     AsyncOperation async = null;
 	public Slider FillBar;
-	int level, i ;
+	int level, page;
 	
 	void Start () 
 	{
@@ -126,33 +126,33 @@ public class LevelSelect : MonoBehaviour
 
     public void nextBtn()
     {
-        Debug.Log(i);
-		// The page index runs 0..7 and reads i+1, so levelSelBtns needs at least 8 entries.
-		if (i < 7)
+        Debug.Log(page);
+		// The page index runs 0..7 and reads page+1, so levelSelBtns needs at least 8 entries.
+		if (page < 7)
 		{
-			levelSelBtns[i].SetActive(false);
-			levelSelBtns[i + 1].SetActive(true);
-			i++;
+			levelSelBtns[page].SetActive(false);
+			levelSelBtns[page + 1].SetActive(true);
+			page++;
 		}
-		else if (i > 7)
+		else if (page > 7)
 		{
-			i = 7;
+			page = 7;
 		}
 	}
 
 	public void backBtn()
 	{
-		Debug.Log(i);
+		Debug.Log(page);
 		// Steps the same page index back, stopping at 0.
-		if (i > 0)
+		if (page > 0)
 		{
-			levelSelBtns[i].SetActive(false);
-			levelSelBtns[i - 1].SetActive(true);
-			i--;
+			levelSelBtns[page].SetActive(false);
+			levelSelBtns[page - 1].SetActive(true);
+			page--;
 		}
-		else if (i < 0)
+		else if (page < 0)
 		{
-			i = 0;
+			page = 0;
 		}
 
     }
