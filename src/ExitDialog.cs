@@ -25,8 +25,7 @@ public class ExitDialog : MonoBehaviour {
 
     public void OnAdsButtonClick()
     {
-        string url = (adsArray[random]._url);
-        Application.OpenURL(url);
+        Application.OpenURL(adsArray[random]._url);
 		ConsoliAds.Instance.LogScreen(adsArray[random].BundleId);
     }
 }
